@@ -16,6 +16,17 @@ namespace Game.Data
     {
         private ITableProvider _gameIntroductionTable = null;
         private ITableProvider _articlesTable = null;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public NativeWebDataProvider(string connString)
+            : base(connString)
+        {
+            _gameIntroductionTable = GetTableProvider("GameIntroduction");
+            _articlesTable = GetTableProvider("Articles");
+        }
+
 #region 新闻管理
 
         /// <summary>
