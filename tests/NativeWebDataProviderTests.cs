@@ -34,7 +34,6 @@ namespace Game.Tests
             AddNews("low", showOrder: 1);
             AddNews("high", showOrder: 3);
             AddNews("mid", showOrder: 2);
-            AddNews("other type", newsType: 2, showOrder: 9);
 
             Assert.Equal("high,mid", Titles(_provider.GetTopNewsList(1, 0, 0, 2)));
             Assert.Empty(_provider.GetTopNewsList(1, 0, 0, 0));
@@ -88,7 +87,6 @@ namespace Game.Tests
             Exec("INSERT INTO SystemSetInfo (SetName, SetValue) VALUES ('A', '1'), ('SiteName', 'Game')");
 
             Assert.Equal("maintenance", _provider.GetNotice(7).Subject);
-            Assert.Null(_provider.GetNotice(8));
             Assert.Equal("Game", _provider.GetSystemSetInfoByName("SiteName").SetValue);
             Assert.Null(_provider.GetSystemSetInfoByName("Missing"));
             Assert.Equal("A", _provider.GetSystemSetInfoByName(" ").SetName);

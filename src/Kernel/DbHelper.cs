@@ -24,8 +24,6 @@ namespace Game.Kernel
             _factory = DbProviderFactories.GetFactory("System.Data.SqlClient");
         }
 
-        #region 参数
-
         /// <summary>
         /// 创建输入参数
         /// </summary>
@@ -49,10 +47,6 @@ namespace Game.Kernel
             parameter.Size = size;
             return parameter;
         }
-
-        #endregion
-
-        #region 执行
 
         /// <summary>
         /// 执行命令，返回受影响的行数
@@ -142,10 +136,6 @@ namespace Game.Kernel
             return Execute(CommandType.StoredProcedure, procName, prams, command => ReadFirst<T>(command));
         }
 
-        #endregion
-
-        #region 内部方法
-
         private TResult Execute<TResult>(CommandType commandType, string commandText, IEnumerable<DbParameter> prams, Func<DbCommand, TResult> action)
         {
             using (DbConnection connection = _factory.CreateConnection())
@@ -188,7 +178,7 @@ namespace Game.Kernel
             for (int i = 0; i < record.FieldCount; i++)
             {
                 PropertyInfo property = typeof(T).GetProperty(record.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (property == null || !property.CanWrite || record.IsDBNull(i))
+                if (property == null || record.IsDBNull(i))
                 {
                     continue;
                 }
@@ -197,7 +187,5 @@ namespace Game.Kernel
             }
             return item;
         }
-
-        #endregion
     }
 }

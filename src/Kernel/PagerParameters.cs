@@ -9,30 +9,14 @@ namespace Game.Kernel
         /// 构造函数
         /// </summary>
         public PagerParameters(string table, string orderBy, int pageIndex, int pageSize)
-            : this(table, orderBy, string.Empty, pageIndex, pageSize)
-        {
-        }
-
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        public PagerParameters(string table, string orderBy, string condition, int pageIndex, int pageSize)
-            : this(table, orderBy, condition, pageIndex, pageSize, null, null)
-        {
-        }
-
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        public PagerParameters(string table, string orderBy, string condition, int pageIndex, int pageSize, string[] fields)
-            : this(table, orderBy, condition, pageIndex, pageSize, fields, null)
+            : this(table, orderBy, string.Empty, pageIndex, pageSize, null, null)
         {
         }
 
         /// <summary>
         /// 构造函数，别名与字段一一对应
         /// </summary>
-        public PagerParameters(string table, string orderBy, string condition, int pageIndex, int pageSize, string[] fields, string[] fieldAlias)
+        public PagerParameters(string table, string orderBy, string condition, int pageIndex, int pageSize, string[] fields = null, string[] fieldAlias = null)
         {
             Table = table;
             OrderBy = orderBy;

@@ -46,10 +46,7 @@ namespace Game.Stubs.SqlServer
             return base.ExecuteDbDataReader(behavior);
         }
 
-        /// <summary>
-        /// 把 T-SQL 改写为 SQLite 语法
-        /// </summary>
-        public static string Rewrite(string sql)
+        private static string Rewrite(string sql)
         {
             sql = Regex.Replace(sql, @"\s*\bwith\s*\(\s*nolock\s*\)|\s*\(\s*nolock\s*\)", " ", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\[dbo\]\.|\bdbo\.", string.Empty, RegexOptions.IgnoreCase);
