@@ -101,7 +101,8 @@ namespace Game.Data
             strSql.Append(" SELECT * FROM News with(nolock) where NewsType=1 ")
                 .Append(" and DateDiff(day,DateCreated,Getdate())< IsValidity ")
                 .Append(" AND (DateCreated = '")
-                .Append(DateTime.Now.Date.ToString());
+                .Append(DateTime.Now.Date.ToString())
+                .Append("' OR Top > 0) ");
             if (showType != null)
             {
                 switch (showType)
@@ -114,7 +115,7 @@ namespace Game.Data
                         break;
                 }
             }
-            strSql.Append("' OR Top > 0) AND (ShowTime < GETDATE() OR ShowTime IS NULL ) ORDER BY Top Desc, ShowOrder DESC,DateCreated DESC ");
+            strSql.Append(" AND (ShowTime < GETDATE() OR ShowTime IS NULL ) ORDER BY Top Desc, ShowOrder DESC,DateCreated DESC ");
 
             return Database.ExecuteObjectList<News>(strSql.ToString());
         }

@@ -139,6 +139,10 @@ namespace Game.Tests
             Assert.Equal("shows 2", Assert.Single(_provider.GetNewsList(1, 10, 1).PageSet.Tables[0].Rows.Cast<DataRow>())["Title"]);
             Assert.Null(_provider.GetNewsByNewsID(1, 0, 1));
             Assert.NotNull(_provider.GetNewsByNewsID(1, 0, 2));
+            AddNews("pinned shows 2", top: 1, showType: 2, created: -3);
+            AddNews("pinned shows 1", top: 1, showType: 1, created: -3);
+            Assert.Equal("pinned shows 2,shows 2", Titles(_provider.GetNewsList(1)));
+            Assert.Equal("pinned shows 1,shows 1", Titles(_provider.GetNewsList(2)));
         }
     }
 }
