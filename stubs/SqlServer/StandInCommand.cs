@@ -29,7 +29,7 @@ namespace Game.Stubs.SqlServer
                 RunProcedure(CommandBehavior.Default).Dispose();
                 return -1;
             }
-            base.CommandText = Rewrite(base.CommandText);
+            CommandText = Rewrite(CommandText);
             return base.ExecuteNonQuery();
         }
 
@@ -42,7 +42,7 @@ namespace Game.Stubs.SqlServer
             {
                 return RunProcedure(behavior);
             }
-            base.CommandText = Rewrite(base.CommandText);
+            CommandText = Rewrite(CommandText);
             return base.ExecuteDbDataReader(behavior);
         }
 
