@@ -33,14 +33,14 @@ namespace Game.Data
         {
             List<DbParameter> parms = new List<DbParameter>();
 
-            parms.Add(Database.MakeInParam("OperUserID", (object)orderInfo.OperUserID));
-            parms.Add(Database.MakeInParam("ShareID", (object)orderInfo.ShareID));
+            parms.Add(Database.MakeInParam("OperUserID", orderInfo.OperUserID));
+            parms.Add(Database.MakeInParam("ShareID", orderInfo.ShareID));
             parms.Add(Database.MakeInParam("Accounts", orderInfo.Accounts));
-            parms.Add(Database.MakeInParam("OrderID", (object)orderInfo.OrderID));
-            parms.Add(Database.MakeInParam("CardTypeID", (object)orderInfo.CardTypeID));
-            parms.Add(Database.MakeInParam("CardTotal", (object)orderInfo.CardTotal));
-            parms.Add(Database.MakeInParam("OrderAmount", (object)orderInfo.OrderAmount));
-            parms.Add(Database.MakeInParam("IPAddress", (object)orderInfo.IPAddress));
+            parms.Add(Database.MakeInParam("OrderID", orderInfo.OrderID));
+            parms.Add(Database.MakeInParam("CardTypeID", orderInfo.CardTypeID));
+            parms.Add(Database.MakeInParam("CardTotal", orderInfo.CardTotal));
+            parms.Add(Database.MakeInParam("OrderAmount", orderInfo.OrderAmount));
+            parms.Add(Database.MakeInParam("IPAddress", orderInfo.IPAddress));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
             return MessageHelper.GetMessageForObject<OnLineOrder>(Database, "GSP_MB_RequestOrder", parms);
@@ -57,7 +57,7 @@ namespace Game.Data
             List<DbParameter> parms = new List<DbParameter>();
 
             parms.Add(Database.MakeInParam("OrderID", olDetial.OrderID));
-            parms.Add(Database.MakeInParam("IsVB", (object)isVB));
+            parms.Add(Database.MakeInParam("IsVB", isVB));
             parms.Add(Database.MakeInParam("IPAddress", olDetial.IPAddress));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
@@ -73,11 +73,11 @@ namespace Game.Data
         {
             List<DbParameter> parms = new List<DbParameter>();
 
-            parms.Add(Database.MakeInParam("OperUserID", (object)detialInfo.OperUserID));
-            parms.Add(Database.MakeInParam("SerialID", (object)detialInfo.SerialID));
-            parms.Add(Database.MakeInParam("LivPassword", (object)password));
-            parms.Add(Database.MakeInParam("Accounts", (object)detialInfo.Accounts));
-            parms.Add(Database.MakeInParam("IPAddress", (object)detialInfo.IPAddress));
+            parms.Add(Database.MakeInParam("OperUserID", detialInfo.OperUserID));
+            parms.Add(Database.MakeInParam("SerialID", detialInfo.SerialID));
+            parms.Add(Database.MakeInParam("LivPassword", password));
+            parms.Add(Database.MakeInParam("Accounts", detialInfo.Accounts));
+            parms.Add(Database.MakeInParam("IPAddress", detialInfo.IPAddress));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
             return MessageHelper.GetMessage(Database, "GSP_MB_FilledLivcard", parms);
@@ -92,7 +92,7 @@ namespace Game.Data
             string commandText = "SELECT * FROM OnLineOrder(NOLOCK) WHERE OrderID=@OrderID";
 
             List<DbParameter> parms = new List<DbParameter>();
-            parms.Add(Database.MakeInParam("OrderID", (object)orderID));
+            parms.Add(Database.MakeInParam("OrderID", orderID));
 
             OnLineOrder ss = Database.ExecuteObject<OnLineOrder>(commandText, parms);
 
@@ -133,11 +133,11 @@ namespace Game.Data
         {
             List<DbParameter> parms = new List<DbParameter>();
 
-            parms.Add(Database.MakeInParam("UserID", (object)userID));//userid
-            parms.Add(Database.MakeInParam("MinTradeScore", (object)minTradeScore));//最少转账额度
-            parms.Add(Database.MakeInParam("TradeScore", (object)TradeScore));//转账
-            parms.Add(Database.MakeInParam("ClientIP", (object)clientIP));
-            parms.Add(Database.MakeInParam("@strNote", (object)note));
+            parms.Add(Database.MakeInParam("UserID", userID));//userid
+            parms.Add(Database.MakeInParam("MinTradeScore", minTradeScore));//最少转账额度
+            parms.Add(Database.MakeInParam("TradeScore", TradeScore));//转账
+            parms.Add(Database.MakeInParam("ClientIP", clientIP));
+            parms.Add(Database.MakeInParam("@strNote", note));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
             return MessageHelper.GetMessageForObject<GameScoreInfo>(Database, "GSP_MB_UserInsureIn", parms);
@@ -149,12 +149,12 @@ namespace Game.Data
         public Message InsureOut(int userID, string insurePass, int TradeScore, int minTradeScore, string clientIP, string note)
         {
             List<DbParameter> parms = new List<DbParameter>();
-            parms.Add(Database.MakeInParam("UserID", (object)userID));//userid
-            parms.Add(Database.MakeInParam("InsurePass", (object)insurePass));//Pass
-            parms.Add(Database.MakeInParam("MinTradeScore", (object)minTradeScore));//最少转账额度
-            parms.Add(Database.MakeInParam("TradeScore", (object)TradeScore));//转账
-            parms.Add(Database.MakeInParam("ClientIP", (object)clientIP));
-            parms.Add(Database.MakeInParam("@strNote", (object)note));
+            parms.Add(Database.MakeInParam("UserID", userID));//userid
+            parms.Add(Database.MakeInParam("InsurePass", insurePass));//Pass
+            parms.Add(Database.MakeInParam("MinTradeScore", minTradeScore));//最少转账额度
+            parms.Add(Database.MakeInParam("TradeScore", TradeScore));//转账
+            parms.Add(Database.MakeInParam("ClientIP", clientIP));
+            parms.Add(Database.MakeInParam("@strNote", note));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
             return MessageHelper.GetMessageForObject<GameScoreInfo>(Database, "GSP_MB_UserInsureOut", parms);
@@ -167,13 +167,13 @@ namespace Game.Data
         {
             List<DbParameter> parms = new List<DbParameter>();
 
-            parms.Add(Database.MakeInParam("SrcUserID", (object)srcUserID));
-            parms.Add(Database.MakeInParam("InsurePass", (object)insurePass));
-            parms.Add(Database.MakeInParam("DstUserID", (object)dstUserID));
-            parms.Add(Database.MakeInParam("MinTradeScore", (object)minTradeScore));
-            parms.Add(Database.MakeInParam("TradeScore", (object)TradeScore));
-            parms.Add(Database.MakeInParam("ClientIP", (object)clientIP));
-            parms.Add(Database.MakeInParam("@strNote", (object)note));
+            parms.Add(Database.MakeInParam("SrcUserID", srcUserID));
+            parms.Add(Database.MakeInParam("InsurePass", insurePass));
+            parms.Add(Database.MakeInParam("DstUserID", dstUserID));
+            parms.Add(Database.MakeInParam("MinTradeScore", minTradeScore));
+            parms.Add(Database.MakeInParam("TradeScore", TradeScore));
+            parms.Add(Database.MakeInParam("ClientIP", clientIP));
+            parms.Add(Database.MakeInParam("@strNote", note));
             parms.Add(Database.MakeOutParam("@strErrorDescribe", typeof(string), 127));
 
             return MessageHelper.GetMessage(Database, "GSP_MB_UserInsureTransfer", parms);
@@ -225,21 +225,21 @@ namespace Game.Data
             {
                 strSql.Append(" and DrawTime >= @BeginDate");
                 strCount.Append(" and DrawTime >= @BeginDate");
-                parms.Add(Database.MakeInParam("BeginDate", (object)startTime.Value));
+                parms.Add(Database.MakeInParam("BeginDate", startTime.Value));
             }
             if (endTime != null)
             {
                 strSql.Append(" and DrawTime <= @EndDate");
                 strCount.Append(" and DrawTime <= @EndDate");
-                parms.Add(Database.MakeInParam("EndDate", (object)endTime.Value));
+                parms.Add(Database.MakeInParam("EndDate", endTime.Value));
             }
             strSql.Append(") as temp where id between @minNumberNum and @maxNumberNum");
-            parms.Add(Database.MakeInParam("minNumberNum", (object)((pageIndex - 1) * pageSize + 1)));
-            parms.Add(Database.MakeInParam("maxNumberNum", (object)(pageIndex * pageSize)));
-            DataSet data = Database.ExecuteDataset(System.Data.CommandType.Text, strCount.ToString(), parms.ToArray());
+            parms.Add(Database.MakeInParam("minNumberNum", (pageIndex - 1) * pageSize + 1));
+            parms.Add(Database.MakeInParam("maxNumberNum", pageIndex * pageSize));
+            DataSet data = Database.ExecuteDataset(CommandType.Text, strCount.ToString(), parms.ToArray());
             int total = Convert.ToInt32(data.Tables[0].Rows[0]["nCount"]);
             int pageCount = (total % pageSize == 0) ? (total / pageSize) : (total / pageSize + 1);
-            DataSet dataTable = Database.ExecuteDataset(System.Data.CommandType.Text, strSql.ToString(), parms.ToArray());
+            DataSet dataTable = Database.ExecuteDataset(CommandType.Text, strSql.ToString(), parms.ToArray());
             PagerSet returnValue = new PagerSet(pageIndex, pageSize, pageCount, total, dataTable);
             return returnValue;
         }
@@ -287,11 +287,11 @@ namespace Game.Data
         public void ChangeGold(int userID, long changeCount, string clientIP)
         {
             List<DbParameter> parms = new List<DbParameter>();
-            parms.Add(Database.MakeInParam("UserID", (object)userID));
-            parms.Add(Database.MakeInParam("ChangeCount", (object)changeCount));
-            parms.Add(Database.MakeInParam("ClientIP", (object)clientIP));
+            parms.Add(Database.MakeInParam("UserID", userID));
+            parms.Add(Database.MakeInParam("ChangeCount", changeCount));
+            parms.Add(Database.MakeInParam("ClientIP", clientIP));
 
-            Database.ExecuteNonQuery(System.Data.CommandType.StoredProcedure, "GSP_GM_ChangeGold", parms.ToArray());
+            Database.ExecuteNonQuery(CommandType.StoredProcedure, "GSP_GM_ChangeGold", parms.ToArray());
         }
 
         #endregion
@@ -404,7 +404,7 @@ namespace Game.Data
         /// 执行一个查询并返回数据集
         /// </summary>
         /// <param name="sqlQuery">查询语句</param>
-        public System.Data.DataSet GetDataSetByWhere(string sqlQuery)
+        public DataSet GetDataSetByWhere(string sqlQuery)
         {
             return Database.ExecuteDataset(sqlQuery);
         }
