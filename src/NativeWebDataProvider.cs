@@ -237,9 +237,7 @@ namespace Game.Data
         {
             string sqlStr = string.Format(@"SELECT * FROM [dbo].[Notice] WHERE [NoticeID] = {0}", noticeID);
 
-            Notice notice = Database.ExecuteObject<Notice>(sqlStr);
-
-            return notice;
+            return Database.ExecuteObject<Notice>(sqlStr);
         }
 
         /// <summary>
@@ -319,8 +317,7 @@ namespace Game.Data
         public Articles GetArticlesInfo(int articlesId)
         {
             string strSql = string.Format(" Where ArticlesID ={0}", articlesId);
-            Articles articles = _articlesTable.GetObject<Articles>(strSql);
-            return articles;
+            return _articlesTable.GetObject<Articles>(strSql);
         }
 #endregion
     }

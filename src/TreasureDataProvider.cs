@@ -94,9 +94,7 @@ namespace Game.Data
             List<DbParameter> parms = new List<DbParameter>();
             parms.Add(Database.MakeInParam("OrderID", orderID));
 
-            OnLineOrder ss = Database.ExecuteObject<OnLineOrder>(commandText, parms);
-
-            return ss;
+            return Database.ExecuteObject<OnLineOrder>(commandText, parms);
         }
 
         /// <summary>
@@ -239,9 +237,8 @@ namespace Game.Data
             DataSet data = Database.ExecuteDataset(CommandType.Text, strCount.ToString(), parms.ToArray());
             int total = Convert.ToInt32(data.Tables[0].Rows[0]["nCount"]);
             int pageCount = (total % pageSize == 0) ? (total / pageSize) : (total / pageSize + 1);
-            DataSet dataTable = Database.ExecuteDataset(CommandType.Text, strSql.ToString(), parms.ToArray());
-            PagerSet returnValue = new PagerSet(pageIndex, pageSize, pageCount, total, dataTable);
-            return returnValue;
+            DataSet pageData = Database.ExecuteDataset(CommandType.Text, strSql.ToString(), parms.ToArray());
+            return new PagerSet(pageIndex, pageSize, pageCount, total, pageData);
         }
         #endregion
 
@@ -256,9 +253,7 @@ namespace Game.Data
         {
             string commandText = "SELECT * FROM GlobalLivcard WHERE CardTypeID=" + cardTypeID;
 
-            GlobalLivcard Model = Database.ExecuteObject<GlobalLivcard>(commandText);
-
-            return Model;
+            return Database.ExecuteObject<GlobalLivcard>(commandText);
         }
 
         /// <summary>
@@ -269,9 +264,7 @@ namespace Game.Data
         {
             string commandText = string.Format("SELECT * FROM GlobalShareInfo WHERE ShareID={0}", shareId);
 
-            GlobalShareInfo model = Database.ExecuteObject<GlobalShareInfo>(commandText);
-
-            return model;
+            return Database.ExecuteObject<GlobalShareInfo>(commandText);
         }
 
         #endregion
